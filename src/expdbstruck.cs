@@ -4,11 +4,6 @@ namespace TranfsUpload
 {
     public class ExpdbStruck
     {
-        public ExpdbStruck()
-        {
-
-        }
-
         /* Define the size of structure body */
         public struct db_header
         {
